@@ -1,0 +1,5 @@
+namespace Com.Draretro.WhiteLabel.Client.Codec {
+
+    class Encoder {
+    }
+}

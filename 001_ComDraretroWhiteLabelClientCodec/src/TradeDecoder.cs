@@ -1,0 +1,76 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Com.Draretro.WhiteLabel.Client.Codec.Message;
+using Com.Draretro.WhiteLabel.Client.Codec.Service;
+using Com.Draretro.WhiteLabel.Client.Util;
+
+#endregion
+
+namespace Com.Draretro.WhiteLabel.Client.Codec {
+    internal class TradeDecoder : Decoder {
+        //store unfilled packets
+        private readonly Dictionary<string, Object> responses =
+            new Dictionary<string, Object>();
+
+        ///<summary>
+        /// Decode a trade response message
+        ///</summary>
+        public override Object DecodeBody(MemoryStream m, int messageLength) {
+            long tmp = m.Length - m.Position;
+            if(tmp < messageLength) {
+                return null;
+            }
+            var data = new byte[messageLength];
+            m.Read(data, 0, messageLength);
+            var trade = new Trade(data);
+
+            var service = trade.Head.GetService();
+            string trcode = trade.Head.GetTRcode();
+            int total = trade.Head.GetTotal();
+            int currentTotal = trade.Head.GetCur();
+            byte isError = trade.Head.GetIsError();
+            if(total == 0 && currentTotal == 0) {
+                total = 1;
+                currentTotal = 1;
+            }
+            byte compression = trade.Head.GetCompression();
+            string messageID = SystemEncoding.ByteToString(trade.Head.GetMessageID());
+            //check whether the message has been loaded in the store or not
+            Fantan fantan = null;
+            if(responses.ContainsKey(messageID)) {
+                fantan = (Fantan)responses[messageID];
+            }
+            else {
+                fantan = new Fantan(total);
+                responses.Add(messageID, fantan);
+            }
+
+            //set payload
+            fantan.setContent(currentTotal, trade.Body.GetBody());
+            //return null if message is not filled
+            if(!fantan.IsFilled()) return null;
+            responses.Remove(messageID);
+            byte[] payload = fantan.Payload;
+            //decompress data if message was compressed
+            byte[] buff = null;
+            if(compression == '1') {
+                buff = Zip.Decompress(payload);
+            } else {
+                buff = payload;
+            }
+
+            string s = SystemEncoding.ByteToString(buff);
+            var response = new TradeResponse();
+            response.Service = service;
+            response.Trcode = trcode;
+            response.Data = s;
+            response.MessageId = messageID;
+            if(isError == '1') response.IsError = true == true;
+            else response.IsError = false;
+            return response;
+        }
+    }
+}
