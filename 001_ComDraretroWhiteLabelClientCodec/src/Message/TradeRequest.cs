@@ -8,7 +8,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Message {
 
         public long MessageID {
             get { return messageID; }
-            set { messageID = MesssageIDGenerator.NO_MESSAGE_ID; }
+            set { messageID = value; }
         }
 
         public string Service {
