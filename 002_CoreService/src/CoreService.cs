@@ -118,6 +118,7 @@ namespace CoreService
             this.eventLog1 = new System.Diagnostics.EventLog();
             ((System.ComponentModel.ISupportInitialize)(this.eventLog1)).BeginInit();
             this.ServiceName = "CoreService";
+            this.CanPauseAndContinue = true;
             ((System.ComponentModel.ISupportInitialize)(this.eventLog1)).EndInit();
         }
     }
