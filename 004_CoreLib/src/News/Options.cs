@@ -14,12 +14,13 @@ namespace News
         public string Category { get; set; }
         public DateTime LastUpdate { get; set; }
         public Articles Articles { get; set; }
+        public bool HasArticles => Articles != null && Articles.Count > 0;
 
         // Moves last_update on to now when the option holds new articles, so the next slot takes
         // only later ones.
         public void Update(ref dbObject db, DateTime now)
         {
-            if (Articles == null || Articles.Count == 0)
+            if (!HasArticles)
                 return;
             db.Execute("UPDATE options SET last_update = @p0 WHERE id = @p1", now, Id);
             LastUpdate = now;

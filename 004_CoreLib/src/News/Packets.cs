@@ -37,7 +37,7 @@ namespace News
                 bool hasArticles = false;
                 foreach (Option option in packet.Options)
                 {
-                    if (option.Articles == null || option.Articles.Count == 0)
+                    if (!option.HasArticles)
                         continue;
                     hasArticles = true;
                     body.Append(option.Category + "\n");
