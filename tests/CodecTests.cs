@@ -47,6 +47,18 @@ public class CodecTests
         return stream.ToArray();
     }
 
+    // Length, type, the ORDER 1001 head fields, data length and data of an encoded trade.
+    static void AssertTradeLayout(byte[] packet, string data)
+    {
+        Assert.Equal(4 + 1 + 72 + 4 + data.Length, packet.Length);
+        Assert.Equal(1 + 72 + 4 + data.Length, BitConverter.ToInt32(packet, 0));
+        Assert.Equal(0x04, packet[4]);
+        Assert.Equal("ORDER", Text(packet, 5, 5));
+        Assert.Equal("1001", Text(packet, 5 + 6, 4));
+        Assert.Equal(data.Length, BitConverter.ToInt32(packet, 5 + 72));
+        Assert.Equal(data, Text(packet, 5 + 76, data.Length));
+    }
+
     static List<object> Decode(MessageDecoder decoder, byte[] bytes) { return decoder.Decode(bytes, bytes.Length); }
 
     [Fact]
@@ -55,15 +67,9 @@ public class CodecTests
         var request = new TradeRequest { MessageID = 0x01020304, Service = "ORDER", Trcode = "1001", Data = "buy", LoginID = "trader7" };
         byte[] packet = new MessageEncoder().Encode(request);
 
-        Assert.Equal(4 + 1 + 72 + 4 + 3, packet.Length);
-        Assert.Equal(1 + 72 + 4 + 3, BitConverter.ToInt32(packet, 0));
-        Assert.Equal(0x04, packet[4]);
-        Assert.Equal("ORDER", Text(packet, 5, 5));
-        Assert.Equal("1001", Text(packet, 5 + 6, 4));
+        AssertTradeLayout(packet, "buy");
         Assert.Equal("trader7", Text(packet, 5 + 17, 7));
         Assert.Equal(0x01020304, BitConverter.ToInt32(packet, 5 + 40));
-        Assert.Equal(3, BitConverter.ToInt32(packet, 5 + 72));
-        Assert.Equal("buy", Text(packet, 5 + 76, 3));
     }
 
     [Fact]
@@ -71,13 +77,8 @@ public class CodecTests
     {
         byte[] packet = new TradeEncoder().encode("ORDER", "1001", "sell");
 
-        Assert.Equal(1 + 72 + 4 + 4, BitConverter.ToInt32(packet, 0));
-        Assert.Equal(0x04, packet[4]);
-        Assert.Equal("ORDER", Text(packet, 5, 5));
-        Assert.Equal("1001", Text(packet, 5 + 6, 4));
+        AssertTradeLayout(packet, "sell");
         Assert.Equal("000", Text(packet, 5 + 10, 3));
-        Assert.Equal(4, BitConverter.ToInt32(packet, 5 + 72));
-        Assert.Equal("sell", Text(packet, 5 + 76, 4));
     }
 
     [Fact]
