@@ -84,7 +84,9 @@ public class CodecTests
     [Fact]
     public void DecodeKeepsAPartialMessageUntilTheRestArrives()
     {
-        byte[] stream = Quote(Encoding.UTF8.GetBytes("AAPL 189.20")).Concat(Trade("1001", Encoding.UTF8.GetBytes("filled"), 1)).ToArray();
+        // A message of another type between the two is skipped whole.
+        byte[] other = Message(0x07, 20, new Dictionary<int, byte[]>(), Encoding.UTF8.GetBytes("heartbeat"));
+        byte[] stream = Quote(Encoding.UTF8.GetBytes("AAPL 189.20")).Concat(other).Concat(Trade("1001", Encoding.UTF8.GetBytes("filled"), 1)).ToArray();
         var decoder = new MessageDecoder();
 
         Assert.Empty(Decode(decoder, stream.Take(30).ToArray()));

@@ -54,6 +54,10 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
                         m, messageLength - 1);
                     if(trade != null) list.Add(trade);
                 }
+                else {
+                    //skip the body of a message of another type
+                    m.Seek(messageLength - Constant.TYPE_LEN, SeekOrigin.Current);
+                }
                 isHeadRead = false;
             }
         }
