@@ -64,12 +64,13 @@ public class CodecTests
     [Fact]
     public void EncodeLaysOutTheRequestWithItsMessageIdAndLoginId()
     {
-        var request = new TradeRequest { MessageID = 0x01020304, Service = "ORDER", Trcode = "1001", Data = "buy", LoginID = "trader7" };
+        var request = new TradeRequest { MessageID = 0x0506070801020304, Service = "ORDER", Trcode = "1001", Data = "buy", LoginID = "trader7" };
         byte[] packet = new MessageEncoder().Encode(request);
 
         AssertTradeLayout(packet, "buy");
         Assert.Equal("trader7", Text(packet, 5 + 17, 7));
         Assert.Equal(0x01020304, BitConverter.ToInt32(packet, 5 + 40));
+        Assert.Equal(0, BitConverter.ToInt32(packet, 5 + 44));
     }
 
     [Fact]

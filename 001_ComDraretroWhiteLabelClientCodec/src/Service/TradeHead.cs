@@ -90,7 +90,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
 
         public void SetTrcode(string trcode) {
             byte[] bytes = SystemEncoding.ENCODING.GetBytes(trcode);
-            Buffer.BlockCopy(bytes, 0, head, TRCODE_POS, TRCODE_LENGTH);
+            Buffer.BlockCopy(bytes, 0, head, TRCODE_POS, Math.Min(bytes.Length, TRCODE_LENGTH));
         }
 
         public string GetTRcode() {
@@ -163,7 +163,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
         }
 
         public void SetMessageID(byte[] messageID) {
-            Buffer.BlockCopy(messageID, 0, head, MESSAGE_ID_POS, messageID.Length);
+            Buffer.BlockCopy(messageID, 0, head, MESSAGE_ID_POS, MESSAGE_ID_LENGTH);
         }
 
         public byte[] GetMessageID() {
