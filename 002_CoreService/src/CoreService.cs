@@ -94,6 +94,7 @@ namespace CoreService
 
         protected override void OnStop()
         {
+            timer.Stop();
             _db.Close();
 
             eventLog1.WriteEntry("Core service stopped");

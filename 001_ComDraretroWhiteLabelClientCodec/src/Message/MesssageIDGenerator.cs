@@ -7,7 +7,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Message {
         public static long getMessageID() {
             Random random = new Random();
             long randomPart = random.Next();
-            return randomPart + new DateTime().Ticks;
+            return randomPart + DateTime.Now.Ticks;
         }
     }
 }
