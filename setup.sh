@@ -11,6 +11,8 @@ if [ -n "$missing" ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y $missing
 fi
+# A lock file left from an earlier run stops the server when its PID now names another process.
+pg_lsclusters -h | grep -q online || rm -f /var/run/postgresql/.s.PGSQL.*.lock
 service postgresql start
 sql() { su postgres -c "psql -v ON_ERROR_STOP=1 -tAc \"$1\""; }
 [ "$(sql "SELECT 1 FROM pg_roles WHERE rolname = 'core'")" = 1 ] || sql "CREATE ROLE core LOGIN PASSWORD 'core'"
