@@ -1,8 +1,3 @@
-#region
-
-
-#endregion
-
 namespace Com.Draretro.WhiteLabel.Client.Codec {
     internal class CodecFactory {
         ///<summary>

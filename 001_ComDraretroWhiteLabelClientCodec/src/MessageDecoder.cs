@@ -20,15 +20,15 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
             //loop for all messages in the stream
             while(true) {
                 //read length of message
-                long tmp = m.Length - m.Position;
-                if(tmp < 4) {
+                long remaining = m.Length - m.Position;
+                if(remaining < Constant.MESSAGE_LEN) {
                     Compact();
                     return list;
                 }
 
                 if(!isHeadRead) {
-                    var messageLenByte = new byte[4];
-                    m.Read(messageLenByte, 0, 4);
+                    var messageLenByte = new byte[Constant.MESSAGE_LEN];
+                    m.Read(messageLenByte, 0, Constant.MESSAGE_LEN);
                     messageLength = EndianConvertor.LByteToBInt(messageLenByte);
                     if(messageLength < Constant.TYPE_LEN) {
                         throw new InvalidDataException("Message length out of range: " + messageLength);
@@ -36,8 +36,8 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
                     isHeadRead = true;
                 }
 
-                tmp = m.Length - m.Position;
-                if(tmp < messageLength) {
+                remaining = m.Length - m.Position;
+                if(remaining < messageLength) {
                     Compact();
                     return list;
                 }
@@ -51,7 +51,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
                 else if(type == Constant.TRADE) {
                     //decode trade
                     object trade = tradeDecoder.DecodeBody(
-                        m, messageLength - 1);
+                        m, messageLength - Constant.TYPE_LEN);
                     if(trade != null) list.Add(trade);
                 }
                 else {
@@ -64,11 +64,11 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
 
         //move unread data to the start of the data stream
         private void Compact() {
-            var tmp = new byte[m.Length - m.Position];
-            m.Read(tmp, 0, (int)(m.Length - m.Position));
+            var unread = new byte[m.Length - m.Position];
+            m.Read(unread, 0, (int)(m.Length - m.Position));
             m.Seek(0, 0);
-            m.Write(tmp, 0, tmp.Length);
-            m.SetLength(tmp.Length);
+            m.Write(unread, 0, unread.Length);
+            m.SetLength(unread.Length);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
                     trade.Head.SetLoginID(loginID);
                 }
                 byte[] data = SystemEncoding.ENCODING.GetBytes(request.Data);
-                int messageLength = TradeHead.SIZE_OF_HEAD + 1 + 4 + data.Length;
+                int messageLength = TradeHead.SIZE_OF_HEAD + Constant.TYPE_LEN + 4 + data.Length;
                 byte[] lMessageLength = EndianConvertor.BIntToLByte(messageLength);
                 stream.Write(lMessageLength, 0, lMessageLength.Length);
                 stream.WriteByte(Constant.TRADE);

@@ -12,15 +12,14 @@ using Com.Draretro.WhiteLabel.Client.Util;
 namespace Com.Draretro.WhiteLabel.Client.Codec {
     internal class TradeDecoder : Decoder {
         //store unfilled packets
-        private readonly Dictionary<string, Object> responses =
-            new Dictionary<string, Object>();
+        private readonly Dictionary<string, Fantan> responses =
+            new Dictionary<string, Fantan>();
 
         ///<summary>
         /// Decode a trade response message
         ///</summary>
         public override Object DecodeBody(MemoryStream m, int messageLength) {
-            long tmp = m.Length - m.Position;
-            if(tmp < messageLength) {
+            if(m.Length - m.Position < messageLength) {
                 return null;
             }
             var data = new byte[messageLength];
@@ -41,7 +40,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
             //check whether the message has been loaded in the store or not
             Fantan fantan = null;
             if(responses.ContainsKey(messageID)) {
-                fantan = (Fantan)responses[messageID];
+                fantan = responses[messageID];
             }
             else {
                 fantan = new Fantan(total);
@@ -62,13 +61,12 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
                 buff = payload;
             }
 
-            string s = SystemEncoding.ByteToString(buff);
             var response = new TradeResponse();
             response.Service = service;
             response.Trcode = trcode;
-            response.Data = s;
+            response.Data = SystemEncoding.ByteToString(buff);
             response.MessageId = messageID;
-            if(isError == '1') response.IsError = true == true;
+            if(isError == '1') response.IsError = true;
             else response.IsError = false;
             return response;
         }

@@ -9,8 +9,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
 
         //decode the body of quote
         public override Object DecodeBody(MemoryStream m, int messageLength) {
-            long tmp = m.Length - m.Position;
-            if(tmp < messageLength) {
+            if(m.Length - m.Position < messageLength) {
                 return (null);
             }
 
@@ -23,7 +22,7 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
             if(getCompression() == '1') {
                 response.Data =
                     SystemEncoding.ByteToString(
-                        Zip.Decompress(body.GetBody()));;
+                        Zip.Decompress(body.GetBody()));
             }
             else {
                 response.Data =

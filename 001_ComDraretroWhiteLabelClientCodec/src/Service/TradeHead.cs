@@ -185,19 +185,19 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
         public void SetClientID(int level, int clientID) {
             byte[] bytes = EndianConvertor.BIntToLByte(clientID);
             if(level == 0) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT0_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT0_POS, CLIENT0_LENGTH);
             }
             else if(level == 1) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT1_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT1_POS, CLIENT1_LENGTH);
             }
             else if(level == 2) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT2_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT2_POS, CLIENT2_LENGTH);
             }
             else if(level == 3) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT3_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT3_POS, CLIENT3_LENGTH);
             }
             else if(level == 4) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT4_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT4_POS, CLIENT4_LENGTH);
             }
         }
 
@@ -205,38 +205,38 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
             int level = GetRouteLevel();
             byte[] bytes = EndianConvertor.BIntToLByte(clientID);
             if(level == 0) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT0_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT0_POS, CLIENT0_LENGTH);
             }
             else if(level == 1) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT1_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT1_POS, CLIENT1_LENGTH);
             }
             else if(level == 2) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT2_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT2_POS, CLIENT2_LENGTH);
             }
             else if(level == 3) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT3_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT3_POS, CLIENT3_LENGTH);
             }
             else if(level == 4) {
-                Buffer.BlockCopy(bytes, 0, head, CLIENT4_POS, 4);
+                Buffer.BlockCopy(bytes, 0, head, CLIENT4_POS, CLIENT4_LENGTH);
             }
         }
 
         public int GetClientID(int level) {
             var bytes = new byte[4];
             if(level == 0) {
-                Buffer.BlockCopy(head, CLIENT0_POS, bytes, 0, 4);
+                Buffer.BlockCopy(head, CLIENT0_POS, bytes, 0, CLIENT0_LENGTH);
             }
             else if(level == 1) {
-                Buffer.BlockCopy(head, CLIENT1_POS, bytes, 0, 4);
+                Buffer.BlockCopy(head, CLIENT1_POS, bytes, 0, CLIENT1_LENGTH);
             }
             else if(level == 2) {
-                Buffer.BlockCopy(head, CLIENT2_POS, bytes, 0, 4);
+                Buffer.BlockCopy(head, CLIENT2_POS, bytes, 0, CLIENT2_LENGTH);
             }
             else if(level == 3) {
-                Buffer.BlockCopy(head, CLIENT3_POS, bytes, 0, 4);
+                Buffer.BlockCopy(head, CLIENT3_POS, bytes, 0, CLIENT3_LENGTH);
             }
             else if(level == 4) {
-                Buffer.BlockCopy(head, CLIENT4_POS, bytes, 0, 4);
+                Buffer.BlockCopy(head, CLIENT4_POS, bytes, 0, CLIENT4_LENGTH);
             }
             return EndianConvertor.LByteToBInt(bytes);
         }
