@@ -12,8 +12,8 @@ using Com.Draretro.WhiteLabel.Client.Util;
 namespace Com.Draretro.WhiteLabel.Client.Codec {
     internal class TradeDecoder : Decoder {
         //store unfilled packets
-        private readonly Dictionary<string, Fantan> responses =
-            new Dictionary<string, Fantan>();
+        private readonly Dictionary<string, ResponseBlocks> responses =
+            new Dictionary<string, ResponseBlocks>();
 
         ///<summary>
         /// Decode a trade response message
@@ -38,21 +38,21 @@ namespace Com.Draretro.WhiteLabel.Client.Codec {
             byte compression = trade.Head.GetCompression();
             string messageID = SystemEncoding.ByteToString(trade.Head.GetMessageID());
             //check whether the message has been loaded in the store or not
-            Fantan fantan = null;
+            ResponseBlocks blocks = null;
             if(responses.ContainsKey(messageID)) {
-                fantan = responses[messageID];
+                blocks = responses[messageID];
             }
             else {
-                fantan = new Fantan(total);
-                responses.Add(messageID, fantan);
+                blocks = new ResponseBlocks(total);
+                responses.Add(messageID, blocks);
             }
 
             //set payload
-            fantan.setContent(currentTotal, trade.Body.GetBody());
+            blocks.setContent(currentTotal, trade.Body.GetBody());
             //return null if message is not filled
-            if(!fantan.IsFilled()) return null;
+            if(!blocks.IsFilled()) return null;
             responses.Remove(messageID);
-            byte[] payload = fantan.Payload;
+            byte[] payload = blocks.Payload;
             //decompress data if message was compressed
             byte[] buff = null;
             if(compression == '1') {

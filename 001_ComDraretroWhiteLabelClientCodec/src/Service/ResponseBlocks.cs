@@ -4,11 +4,11 @@ namespace Com.Draretro.WhiteLabel.Client.Codec.Service {
     /// <summary>
     /// Combine response blocks into a full one
     /// </summary>
-	class Fantan {
+	class ResponseBlocks {
 		private int current = 0;
 		private int total = 0;
 
-		public Fantan(int total) {
+		public ResponseBlocks(int total) {
 			this.total = total;
 		}
 
