@@ -44,7 +44,7 @@ namespace CoreService
 
             // Runs the slot's work only once the current minute falls in that slot; slot 3 covers
             // minutes 10 to 15 as Time.isBetween bounds them.
-            if (Time.isBetween(now.Minute, (lastMinuteId - 1) * 5, lastMinuteId * 5))
+            if (Time.isBetween(now.Minute, (lastMinuteId - 1) * interval, lastMinuteId * interval))
             {
                 Time time = new Time(now, lastMinuteId);
                 // Advances the slot id cyclically through 1..12 (60 / interval); for example, 12
