@@ -17,4 +17,4 @@ service postgresql start
 sql() { su postgres -c "psql -v ON_ERROR_STOP=1 -tAc \"$1\""; }
 [ "$(sql "SELECT 1 FROM pg_roles WHERE rolname = 'core'")" = 1 ] || sql "CREATE ROLE core LOGIN PASSWORD 'core'"
 [ "$(sql "SELECT 1 FROM pg_database WHERE datname = 'core'")" = 1 ] || sql "CREATE DATABASE core OWNER core"
-PGPASSWORD=core psql -v ON_ERROR_STOP=1 -q -h localhost -U core -d core -f 004_CoreLib/schema.sql
+PGPASSWORD=core psql -v ON_ERROR_STOP=1 -q -h localhost -U core -d core -f CoreLib/schema.sql
